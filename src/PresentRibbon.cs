@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+
+public class PresentRibbon : MonoBehaviour
+{
+
+    public LineRenderer LineRenderer;
+    public BallFollow BallFollow;
+    public Transform PlayerTransform;
+
+    private void LateUpdate()
+    {
+        // Index 0 of the line is the player, and the carried presents follow in order, so the
+        // ribbon starts at the player.
+        Vector3[] followers = BallFollow.Followers.Positions();
+        Vector3[] player = new Vector3[] { PlayerTransform.position };
+
+        Vector3[] all = new Vector3[followers.Length + 1];
+        Array.Copy(player, all, 1);
+        Array.Copy(followers, 0, all, 1, followers.Length);
+
+        LineRenderer.positionCount = all.Length;
+        LineRenderer.SetPositions(all);
+    }
+}
