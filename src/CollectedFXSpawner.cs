@@ -27,9 +27,7 @@ public class CollectedFXSpawner : MonoBehaviour {
         collectedFXPool.Parent = transform;
         collectedFXPool.Initialise();
 
-        // The lost pool is built from CollectedFX, not LostFX, so losing an item shows the
-        // collected effect.
-        lostFXPool = new GameObjectPool(new List<GameObject>() { CollectedFX }, 25);
+        lostFXPool = new GameObjectPool(new List<GameObject>() { LostFX }, 25);
         lostFXPool.Parent = transform;
         lostFXPool.Initialise();
 

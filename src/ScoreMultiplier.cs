@@ -31,11 +31,11 @@ public class ScoreMultiplier : MonoBehaviour {
 
     public void OnScoreChanged(int totalFollowers)
     {
-        // No followers hides the text, and previousTotalFollowers is kept, so returning to the
-        // same count later is not popped again.
+        // No followers hides the text and forgets the count, so the next combo pops again.
         if (totalFollowers == 0)
         {
             text.enabled = false;
+            previousTotalFollowers = 0;
             return;
         }
 

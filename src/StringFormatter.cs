@@ -8,12 +8,12 @@ public class StringFormatter
 
     public static string FormatTime(int seconds)
     {
-        // Under a minute shows as "45secs"; otherwise m:ss. Minutes exclude hours, so 3725 seconds
-        // shows 2:05.
+        // Under a minute shows as "45secs"; otherwise m:ss in total minutes, so 3725 seconds
+        // shows 62:05.
         if (seconds < 60)
             return seconds + "secs";
 
         TimeSpan t = TimeSpan.FromSeconds(seconds);
-        return t.Minutes + ":" + (t.Seconds < 10 ? "0" + t.Seconds : t.Seconds.ToString());
+        return (int)t.TotalMinutes + ":" + (t.Seconds < 10 ? "0" + t.Seconds : t.Seconds.ToString());
     }
 }

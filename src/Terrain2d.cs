@@ -310,13 +310,13 @@ public class Terrain2d : MonoBehaviour
 
 	void updateCollider(PolygonCollider2D collider, Mesh mesh)
 	{
-		// Order 0,1,3,2 goes around the outline bottom-left, bottom-right, top-left, top-right,
+		// Order 0,1,2,3 goes around the outline bottom-left, bottom-right, top-right, top-left,
 		// following mesh vertex indices.
 		Vector2[] cs = new Vector2[4];
 		cs[0] = new Vector2(mesh.vertices[0].x, mesh.vertices[0].y);
 		cs[1] = new Vector2(mesh.vertices[1].x, mesh.vertices[1].y);
-		cs[2] = new Vector2(mesh.vertices[3].x, mesh.vertices[3].y);
-		cs[3] = new Vector2(mesh.vertices[2].x, mesh.vertices[2].y);
+		cs[2] = new Vector2(mesh.vertices[2].x, mesh.vertices[2].y);
+		cs[3] = new Vector2(mesh.vertices[3].x, mesh.vertices[3].y);
 		collider.points = cs;
 	}
 
