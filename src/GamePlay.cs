@@ -15,6 +15,7 @@ public class GamePlay : MonoBehaviour {
     public ToggleButton MusicBtn;
 
     public float TimeBetweenTutorialPages = 3f;
+    public Tutorial Tutorial;
     [Header("Messaging")]
     public RectTransform TapToFlap;
     public RectTransform HoldToDive;
@@ -24,6 +25,7 @@ public class GamePlay : MonoBehaviour {
     void Awake ()
     {
         Player.Interacted += onPlayerInteracted;
+        Tutorial.PageClosed += onTutorialPageClosed;
 
         ScoreTxt.Formatter = StringFormatter.FormatCommas;
         Game.ScoreChanged += ScoreChanged;
@@ -105,7 +107,17 @@ public class GamePlay : MonoBehaviour {
 
     public void OnHelpClicked()
     {
-        
+        Tutorial.StartTutorial(true);
+    }
+
+    void onTutorialPageClosed()
+    {
+        Invoke("showNextTutorialPage", TimeBetweenTutorialPages);
+    }
+
+    void showNextTutorialPage()
+    {
+        Tutorial.ShowNext();
     }
 
 	// Update is called once per frame
@@ -118,5 +130,6 @@ public class GamePlay : MonoBehaviour {
     void OnDestroy ()
     {
         Game.ScoreChanged -= ScoreChanged;
+        Tutorial.PageClosed -= onTutorialPageClosed;
     }
 }
