@@ -71,11 +71,11 @@ static class Play
         return Engine.Objects.Count(go => go.name == name && go.activeInHierarchy);
     }
 
-    /// <summary>Waits for Santa to drop an item of the type, then puts it where the bird is.</summary>
-    public static Collectable DropOnBird(Scene01 s, CollectableType type)
+    /// <summary>Waits for Santa to drop a present (or an item of the type), then puts it where the bird is.</summary>
+    public static Collectable DropOnBird(Scene01 s, CollectableType? type = null)
     {
         Collectable dropped = null;
-        Action<Collectable> spawned = c => { if (c.Type == type) dropped = c; };
+        Action<Collectable> spawned = c => { if (type == null ? c.Type != CollectableType.Coal : c.Type == type) dropped = c; };
         s.DropSpawner.ItemSpawned += spawned;
         Until(() => dropped != null, 12);
         s.DropSpawner.ItemSpawned -= spawned;
