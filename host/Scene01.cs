@@ -56,6 +56,7 @@ public class Scene01
         Player.FlapForce = new Vector2(0, 12);
         Player.IdleSpeed = 8;
         Player.Speed = 60;
+        Player.SpeedFriction = 2;
         var follow = bird.AddComponent<BallFollow>();
         follow.Prefabs = new List<GameObject> { collectable("FollowerRed", 11, CollectableType.PresentRed, false, false), collectable("FollowerGreen", 11, CollectableType.PresentGreen, false, false) };
         var attractor = bird.AddComponent<Attractor>();
@@ -86,7 +87,7 @@ public class Scene01
 
         // Santa and the presents he drops.
         var santa = new GameObject("Santa");
-        santa.transform.position = new Vector3(10, 16.5f, 0);
+        santa.transform.position = new Vector3(15, 16.5f, 0);
         santa.AddComponent<SpriteRenderer>().sprite = sprite("sleigh", 3, 1.5f);
         var bells = audio(santa, "sleigh-bells", 3, true);
         bells.loop = true;

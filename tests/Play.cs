@@ -36,13 +36,17 @@ static class Play
     /// <summary>Runs typed commands and returns what they printed.</summary>
     public static string Do(params string[] lines)
     {
+        return Output(() => { foreach (var line in lines) Commands.Run(line); });
+    }
+
+    public static string Output(Action action)
+    {
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
         try
         {
-            foreach (var line in lines)
-                Commands.Run(line);
+            action();
         }
         finally
         {

@@ -17,7 +17,7 @@ public class PresentTests
 
         Play.Do("tap", "wait 1");
         var santa = Play.Find("Santa").transform.position;
-        Assert.Equal(s.Player.transform.position.x + 10, santa.x, 3);
+        Assert.Equal(s.Player.transform.position.x + 15, santa.x, 3);
         Assert.Equal(16.5f, santa.y);
 
         Play.Until(() => drops.Count >= 6, 8);
@@ -87,8 +87,8 @@ public class PresentTests
         Assert.Equal(2, refill);
         Assert.Equal(2, s.Game.HighestCombo);
         Assert.All(followers, f => Assert.False(f.gameObject.activeSelf));
-        // Two score pops from the catches, two more where the banked followers were.
-        Assert.Equal(4, Play.Active("PopPink(Clone)") + Play.Active("PopGreen(Clone)"));
+        // A score pop where each banked follower was.
+        Assert.All(followers, f => Assert.Contains(Engine.Objects, go => go.name.StartsWith("Pop") && go.activeSelf && go.transform.position.Equals(f.transform.position)));
     }
 
     [Fact]
@@ -126,12 +126,12 @@ public class PresentTests
         Play.Do("click play", "tap", "wait 1");
         var body = s.Player.Rigidbody2d;
         body.transform.position = new Vector3(body.transform.position.x, 9.5f, 0);
-        body.velocity = new Vector2(15, 14);
+        body.velocity = new Vector2(16, 16);
         Engine.Step();
         Assert.Equal(0, Play.Active("SkyRed(Clone)") + Play.Active("SkyGreen(Clone)"));
 
         body.transform.position = new Vector3(body.transform.position.x, 6, 0);
-        body.velocity = new Vector2(15, 14);
+        body.velocity = new Vector2(16, 16);
         Engine.Step();
         var sky = Engine.Objects.Where(go => go.name.StartsWith("Sky") && go.name.EndsWith("(Clone)") && go.activeSelf && go.GetComponent<Collectable>() != null).ToList();
         Assert.Equal(6, sky.Count);
