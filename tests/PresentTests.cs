@@ -123,7 +123,8 @@ public class PresentTests
     public void FastUpwardFlightSpawnsPresentsInTheSky()
     {
         var s = Play.Start();
-        Play.Do("click play", "tap", "wait 1");
+        // Untapped, the bird keeps the speed it is given; the sky waits 2 s between grids.
+        Play.Do("click play", "wait 2.1");
         var body = s.Player.Rigidbody2d;
         body.transform.position = new Vector3(body.transform.position.x, 9.5f, 0);
         body.velocity = new Vector2(16, 16);
