@@ -42,13 +42,13 @@ public class PresentTests
     {
         var s = Play.Start();
         Play.Do("click play", "tap");
-        var deltas = new List<int>();
-        int last = 0;
-        s.Game.ScoreChanged += () => { deltas.Add(s.Game.Score - last); last = s.Game.Score; };
-        int capacity = s.Game.SantaPresentCurrentCapacity;
+        int last = 0, bonus = 0, afterDrop = 0, atCatch = 0;
+        s.DropSpawner.ItemSpawned += c => afterDrop = s.Game.SantaPresentCurrentCapacity;
+        s.Game.ScoreChanged += () => { bonus = s.Game.Score - last; last = s.Game.Score; atCatch = s.Game.SantaPresentCurrentCapacity; };
 
         var present = Play.DropOnBird(s, CollectableType.PresentRed);
-        Assert.Contains(100, deltas);
+        Assert.Equal(100, bonus);
+        Assert.Equal(afterDrop + 1, atCatch);
         Assert.False(present.gameObject.activeSelf);
         Assert.Equal(1, s.Player.Follower.TotalFollowers);
         Assert.Equal(1, Play.Active("Sparkle(Clone)"));
