@@ -24,8 +24,6 @@ public class Scene01
     public readonly GameOver GameOver;
     public readonly Tutorial Tutorial;
     public readonly CollectableDropSpawner DropSpawner;
-    public readonly CollectableSkySpawner SkySpawner;
-    public readonly PowerUpSpawner PowerUps;
     public readonly Camera2d Camera2d;
 
     private Scene01()
@@ -111,13 +109,13 @@ public class Scene01
 
         // Presents that hang in the sky.
         var sky = new GameObject("SkyPresents");
-        SkySpawner = sky.AddComponent<CollectableSkySpawner>();
-        SkySpawner.Game = Game;
-        SkySpawner.CollectablePrefabs = new List<GameObject> { collectable("SkyRed", 13, CollectableType.PresentRed, true, true), collectable("SkyGreen", 13, CollectableType.PresentGreen, true, true) };
-        SkySpawner.PlayerRB = body;
-        SkySpawner.Spacing = 1.5f;
-        SkySpawner.parent = new GameObject("SkyGrid").transform;
-        SkySpawner.Attractor = attractor;
+        var skySpawner = sky.AddComponent<CollectableSkySpawner>();
+        skySpawner.Game = Game;
+        skySpawner.CollectablePrefabs = new List<GameObject> { collectable("SkyRed", 13, CollectableType.PresentRed, true, true), collectable("SkyGreen", 13, CollectableType.PresentGreen, true, true) };
+        skySpawner.PlayerRB = body;
+        skySpawner.Spacing = 1.5f;
+        skySpawner.parent = new GameObject("SkyGrid").transform;
+        skySpawner.Attractor = attractor;
         var skyFX = sky.AddComponent<CollectedFXSkySpawner>();
         skyFX.CollectableFXPrefab = effect("SkySparkle");
         skyFX.ScorePopGreen = effect("SkyPopGreen");
@@ -132,7 +130,7 @@ public class Scene01
         Camera2d.target = bird.transform;
         Camera2d.boundingBoxPadding = new RectOffset(2, 2, 2, 2);
         DropSpawner.Camera2d = Camera2d;
-        SkySpawner.Camera2d = Camera2d;
+        skySpawner.Camera2d = Camera2d;
 
         // The hills, laid from columns on layer 8, and what stands on them.
         var terrain = new GameObject("Terrain").AddComponent<Terrain2d>();
@@ -143,14 +141,14 @@ public class Scene01
         terrain.EmptyPrefab.layer = 8;
         terrain.EmptyPrefab.SetActive(false);
 
-        PowerUps = new GameObject("PowerUps").AddComponent<PowerUpSpawner>();
-        PowerUps.Camera2d = Camera2d;
-        PowerUps.AudioSource = audio(PowerUps.gameObject, "power-up", 1, false);
-        PowerUps.AttractorPowerUpPrefab = collectable("MagnetPowerUp", 13, CollectableType.AttractorPowerUp, false, false);
-        PowerUps.EnergyPowerUpPrefab = collectable("EnergyPowerUp", 13, CollectableType.EnergyPowerUp, false, false);
-        PowerUps.Terrain = terrain;
-        PowerUps.Attractor = attractor;
-        PowerUps.Game = Game;
+        var powerUps = new GameObject("PowerUps").AddComponent<PowerUpSpawner>();
+        powerUps.Camera2d = Camera2d;
+        powerUps.AudioSource = audio(powerUps.gameObject, "power-up", 1, false);
+        powerUps.AttractorPowerUpPrefab = collectable("MagnetPowerUp", 13, CollectableType.AttractorPowerUp, false, false);
+        powerUps.EnergyPowerUpPrefab = collectable("EnergyPowerUp", 13, CollectableType.EnergyPowerUp, false, false);
+        powerUps.Terrain = terrain;
+        powerUps.Attractor = attractor;
+        powerUps.Game = Game;
 
         var props = new GameObject("Props").AddComponent<BackgroundSpawner>();
         props.Camera2d = Camera2d;
@@ -167,7 +165,7 @@ public class Scene01
         var fx = new GameObject("Effects").AddComponent<CollectedFXSpawner>();
         fx.BallFollow = follow;
         fx.CollectableDropSpawner = DropSpawner;
-        fx.CollectableSkySpawner = SkySpawner;
+        fx.CollectableSkySpawner = skySpawner;
         fx.CollectedFX = effect("Sparkle");
         fx.LostFX = effect("Smoke");
         fx.ScorePopGreen = effect("PopGreen");
@@ -245,8 +243,8 @@ public class Scene01
         image(over, "RetryButton", "retry");
 
         Game.CollectableSpawner = DropSpawner;
-        Game.CollectableSkySpawner = SkySpawner;
-        Game.PowerUpSpawner = PowerUps;
+        Game.CollectableSkySpawner = skySpawner;
+        Game.PowerUpSpawner = powerUps;
         Game.AudioManager = audioManager;
         Game.GameOverUI = GameOver;
         Game.GameMenuUI = Menu;
@@ -261,7 +259,7 @@ public class Scene01
         energyController.Player = Player;
         adverts.Player = Player;
         audioManager.Music = musicSource;
-        audioManager.SoundEffects = new List<AudioSource> { voice, Player.SkiAudioSource, coalSound, deathSound, bells, PowerUps.AudioSource };
+        audioManager.SoundEffects = new List<AudioSource> { voice, Player.SkiAudioSource, coalSound, deathSound, bells, powerUps.AudioSource };
     }
 
     static Sprite sprite(string name, float width, float height)
@@ -290,7 +288,10 @@ public class Scene01
         return go;
     }
 
-    /// <summary>An inactive prefab of something the bird catches; those that fall or hang have a body and a trigger.</summary>
+    /// <summary>
+    /// An inactive prefab of something the bird catches, with a trigger; those that fall or hang have
+    /// a body. Followers (layer 11) only trail the bird, so they have no trigger.
+    /// </summary>
     static GameObject collectable(string name, int layer, CollectableType type, bool body, bool attractee)
     {
         var go = new GameObject(name);
