@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
         public RigidbodyType2D bodyType { get; set; }
         public Vector2 centerOfMass { get; set; }
         public float angularVelocity { get; set; }
@@ -37,8 +36,9 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
+            // Every body has a mass of 1.
             if (bodyType == RigidbodyType2D.Dynamic)
-                velocity += (mode == ForceMode2D.Impulse ? force : force * Time.deltaTime) / mass;
+                velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
         }
     }
 
