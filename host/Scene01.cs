@@ -51,7 +51,7 @@ public class Scene01
         var voice = audio(bird, null, 0, false);
         Player = bird.AddComponent<Player>();
         Player.MinSpeed = new Vector2(10, 0);
-        Player.FlapForce = new Vector2(0, 12);
+        Player.FlapForce = new Vector2(0, 18);
         Player.IdleSpeed = 8;
         Player.Speed = 60;
         Player.SpeedFriction = 2;

@@ -12,7 +12,7 @@ public class FlightTests
         Play.Do("click play");
 
         Play.Do("tap");
-        Assert.InRange(body.velocity.y, 10, 13);
+        Assert.InRange(body.velocity.y, 16, 19);
         Assert.InRange(s.Player.FlapEnergy, 0.66f, 0.68f);
         Play.Do("wait 1");
         Assert.InRange(s.Player.FlapEnergy, 0.74f, 0.76f);
@@ -73,10 +73,9 @@ public class FlightTests
         Assert.Equal(0.15f, ski.volume);
         Assert.True(trail.rateOverDistanceMultiplier > 0);
 
-        // Energy comes back on the ground.
+        // Energy comes back on the ground: in the air alone, 1 s gives back 0.075.
         s.Player.FlapEnergy = 0;
-        Engine.Run(0.2f);
-        Assert.True(s.Player.FlapEnergy > 0.2f);
+        Play.Until(() => s.Player.FlapEnergy > 0.2f, 1);
 
         // A flap off the ground: silent in the air, paid on landing.
         Play.Do("tap", "wait 0.3");
@@ -136,16 +135,14 @@ public class FlightTests
         var body = s.Player.Rigidbody2d;
         var voice = s.Player.GetComponent<MusicController>();
 
-        // Far below the hills, so that nothing but the test changes its speed; a clip lasts 1 s.
-        System.Func<float, float, string> fly = (x, y) =>
-        {
-            body.transform.position = new Vector3(0, -60, 0);
-            body.velocity = new Vector2(x, y);
-            return Play.Do("wait 1.2");
-        };
-        Assert.Matches("sound: (happy|twerp|normal)", fly(0, 20));
-        Assert.Contains("sound: scream", fly(0, 30));
-        Assert.Matches("sound: (scared|confused)", fly(1, 0));
+        // A flap from level flight rises faster than 15; stopped at game over, the bird is scared.
+        Assert.Matches("sound: (happy|twerp|normal)", Play.Do("click play", "tap", "wait 1"));
+        Assert.Matches("sound: (scared|confused)", Play.Do("wait 20"));
+
+        // No flap rises faster than 25: far below the hills, the test sets the speed; a clip lasts 1 s.
+        body.transform.position = new Vector3(0, -60, 0);
+        body.velocity = new Vector2(0, 30);
+        Assert.Contains("sound: scream", Play.Do("wait 1.2"));
 
         voice.Mute = true;
         Assert.DoesNotContain("sound:", Play.Do("wait 2"));
