@@ -80,6 +80,9 @@ public class CollectableSkySpawner : MonoBehaviour
                 var go = pool.Next();
                 go.transform.parent = parent;
                 go.transform.localPosition = new Vector3(x * spacing - halfSpan.x, y * spacing - halfSpan.y, 0);
+                // Handed back to the spawner where it stands, so the next move of the grid parent
+                // leaves it hanging there.
+                go.transform.parent = transform;
                 go.transform.rotation = Quaternion.identity;
                 go.SetActive(true);
                 var rb = go.GetComponent<Rigidbody2D>();

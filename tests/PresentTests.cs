@@ -138,6 +138,14 @@ public class PresentTests
         Assert.Equal(6, sky.Count);
         Assert.All(sky, p => Assert.True(p.transform.position.x > body.transform.position.x + 4 && p.transform.position.y > 10));
 
+        // A later try in the band that is too low to place a grid leaves the hanging presents where they are.
+        var placed = sky[0].transform.position;
+        body.velocity = Vector2.zero;
+        Play.Do("wait 2.1");
+        body.velocity = new Vector2(16, 3);
+        Engine.Step();
+        Assert.Equal(placed, sky[0].transform.position);
+
         int score = s.Game.Score;
         body.transform.position = sky[0].transform.position;
         body.velocity = Vector2.zero;
