@@ -75,6 +75,7 @@ public class Game : MonoBehaviour {
 					Santa.Active = false;
 					break;
 				case GameState.Playing:
+					Score = 0;
 					HighestCombo = 0;
 					gameStartTime = Time.time;
 					flyStartTime = Time.time;
