@@ -28,7 +28,7 @@ public class GameObjectPool : ObjectPool<GameObject>
 		if(RandomiseInstantiation)
 		{
 			// need to randomise
-			prefabIndex = Mathf.FloorToInt(Random.value * Prefabs.Count);
+			prefabIndex = Random.Range(0, Prefabs.Count);
 		}
 		else 
 		{

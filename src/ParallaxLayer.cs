@@ -52,7 +52,7 @@ public class ParallaxLayer : MonoBehaviour
 		if(Randomise)
 		{
 			// pick a random one
-			sprite = Sprites[Mathf.FloorToInt(Random.value * Sprites.Count)];
+			sprite = Sprites[Random.Range(0, Sprites.Count)];
 		}
 
 		rend.sprite = sprite;

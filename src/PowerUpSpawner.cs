@@ -64,8 +64,8 @@ public class PowerUpSpawner : TerrainSpawner {
             // the ground.
             Spawn(go, 0.5f, false);
 
-            // The next power-up type is picked at random; Floor of value times 2 gives 0 or 1.
-            spawnIndex = (int)Mathf.Floor((UnityEngine.Random.value * pool.InitialPoolSize));
+            // The next power-up type is picked at random; the int Range excludes its max, giving 0 or 1.
+            spawnIndex = UnityEngine.Random.Range(0, pool.InitialPoolSize);
         }
     }
 
