@@ -330,7 +330,7 @@ public class Terrain2d : MonoBehaviour
 			var tmesh = usedQuads[i];
 			if (tmesh.Transform.position.x < camLeft - (width * MeshNegativeOverflow))
 			{
-				usedQuads.Remove(tmesh);
+				usedQuads.RemoveAt(i--);
 				availableQuads.Add(tmesh);
 				tmesh.GameObject.SetActive(false);
 			}
