@@ -197,10 +197,10 @@ public class Terrain2d : MonoBehaviour
 		Vector2 p1 = terrainPoints[currentTerrainPoint];
 
 		// With tDist 20, step 0 gives p0.y and step 10 gives the midpoint (p0.y+p1.y)/2.
-		float pi = Mathf.PI / tDist;
-		float th = (p0.y + p1.y) * 0.5f;
-		float tr = (p0.y - p1.y) * 0.5f;
-		float tx = th + tr * Mathf.Cos(pi * step);
+		float radiansPerStep = Mathf.PI / tDist;
+		float midHeight = (p0.y + p1.y) * 0.5f;
+		float amplitude = (p0.y - p1.y) * 0.5f;
+		float edgeHeight = midHeight + amplitude * Mathf.Cos(radiansPerStep * step);
 
 		step++;
 		// step is an int compared with a float; this works because tDist holds a whole number.
@@ -210,7 +210,7 @@ public class Terrain2d : MonoBehaviour
 			currentTerrainPoint++;
 		}
 
-		return tx;
+		return edgeHeight;
 	}
 
 	/// <summary>
@@ -265,39 +265,39 @@ public class Terrain2d : MonoBehaviour
 		// Intersects the two diagonals of the trapezoid; the UVs are scaled by 1/(1-t), 1/(1-s),
 		// 1/t, 1/s with a matching q in uv2, so a shader can divide them out for
 		// perspective-correct texturing without distortion along the slope.
-		float AreaP1 = vertices[2].x - vertices[0].x;
-		float AreaP2 = vertices[2].y - vertices[0].y;
-		float AreaQ1 = vertices[3].x - vertices[1].x;
-		float AreaQ2 = vertices[3].y - vertices[1].y;
+		float diagonalPX = vertices[2].x - vertices[0].x;
+		float diagonalPY = vertices[2].y - vertices[0].y;
+		float diagonalQX = vertices[3].x - vertices[1].x;
+		float diagonalQY = vertices[3].y - vertices[1].y;
 
-		float denominal = AreaP1 * AreaQ2 - AreaP2 * AreaQ1;
-		if (denominal != 0)
+		float denominator = diagonalPX * diagonalQY - diagonalPY * diagonalQX;
+		if (denominator != 0)
 		{
-			float dxv = vertices[0].y - vertices[1].y;
-			float dyv = vertices[0].x - vertices[1].x;
+			float startDiffY = vertices[0].y - vertices[1].y;
+			float startDiffX = vertices[0].x - vertices[1].x;
 
-			float s = (AreaP1 * dxv - AreaP2 * dyv) / denominal;
+			float s = (diagonalPX * startDiffY - diagonalPY * startDiffX) / denominator;
 			// Only a convex quad has diagonals crossing strictly inside, giving s and t in (0,1);
 			// otherwise the plain UVs stay.
 			if (s > 0 && s < 1)
 			{
-				float t = (AreaQ1 * dxv - AreaQ2 * dyv) / denominal;
+				float t = (diagonalQX * startDiffY - diagonalQY * startDiffX) / denominator;
 				if (t > 0 && t < 1)
 				{
-					float oneplustAxis = (1 / (1 - t));
-					float oneplussaxis = (1 / (1 - s));
-					float oneplustaxis = (1 / t);
-					float oneplussaxis2 = (1 / s);
+					float oneOverOneMinusT = 1 / (1 - t);
+					float oneOverOneMinusS = 1 / (1 - s);
+					float oneOverT = 1 / t;
+					float oneOverS = 1 / s;
 
-					myUV[0] = new Vector2(myUV[0].x * oneplustAxis, myUV[0].y * oneplustAxis);
-					myUV[1] = new Vector2(myUV[1].x * oneplussaxis, myUV[1].y * oneplussaxis);
-					myUV[2] = new Vector2(myUV[2].x * oneplustaxis, myUV[2].y * oneplustaxis);
-					myUV[3] = new Vector2(myUV[3].x * oneplussaxis2, myUV[3].y * oneplussaxis2);
+					myUV[0] = new Vector2(myUV[0].x * oneOverOneMinusT, myUV[0].y * oneOverOneMinusT);
+					myUV[1] = new Vector2(myUV[1].x * oneOverOneMinusS, myUV[1].y * oneOverOneMinusS);
+					myUV[2] = new Vector2(myUV[2].x * oneOverT, myUV[2].y * oneOverT);
+					myUV[3] = new Vector2(myUV[3].x * oneOverS, myUV[3].y * oneOverS);
 
-					uv2[0] = new Vector2(oneplustAxis, 0f);
-					uv2[1] = new Vector2(oneplussaxis, 0f);
-					uv2[2] = new Vector2(oneplustaxis, 0f);
-					uv2[3] = new Vector2(oneplussaxis2, 0f);
+					uv2[0] = new Vector2(oneOverOneMinusT, 0f);
+					uv2[1] = new Vector2(oneOverOneMinusS, 0f);
+					uv2[2] = new Vector2(oneOverT, 0f);
+					uv2[3] = new Vector2(oneOverS, 0f);
 				}
 			}
 		}
