@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 public class CollectableSkySpawner : MonoBehaviour
 {
@@ -53,7 +52,7 @@ public class CollectableSkySpawner : MonoBehaviour
     {
         // The grid is placed ahead along the player's velocity, scaled by SpawnDistanceMultiplier;
         // HeightOffset shifts it vertically.
-        parent.position = (PlayerRB).transform.position + new Vector3(PlayerRB.velocity.x, PlayerRB.velocity.y + HeightOffset, parent.position.z) * SpawnDistanceMultiplier;
+        parent.position = PlayerRB.transform.position + new Vector3(PlayerRB.velocity.x, PlayerRB.velocity.y + HeightOffset, parent.position.z) * SpawnDistanceMultiplier;
 
         // A grid is only spawned high in the sky; otherwise lastSpawnTime is not updated, so
         // another attempt happens the next frame.

@@ -42,7 +42,7 @@ public class GameObjectPool : ObjectPool<GameObject>
 		GameObject prefab = Prefabs[prefabIndex];
 
 		// false keeps the prefab's local transform under Parent instead of its world position.
-		GameObject newObj = Object.Instantiate(prefab, Parent, false) as GameObject;
+		GameObject newObj = Object.Instantiate(prefab, Parent, false);
 		newObj.SetActive(false);
 
 		AllObjects.Add(newObj);

@@ -124,7 +124,7 @@ public class GamePlay : MonoBehaviour {
 	void Update () {
         FlapBar.SetProgress(Player.FlapEnergy);
         // The ratio is clamped by SetProgress; a max capacity of zero gives NaN or infinity.
-        PresentCapacityBar.SetProgress((float)Game.SantaPresentCurrentCapacity / (float)Game.SantaPresentMaxCapacity);
+        PresentCapacityBar.SetProgress((float)Game.SantaPresentCurrentCapacity / Game.SantaPresentMaxCapacity);
     }
 
     void OnDestroy ()

@@ -44,7 +44,7 @@ public class ScoreMultiplier : MonoBehaviour {
             return;
 
         text.enabled = true;
-        var mult = Mathf.Min(1f, (float)totalFollowers * multiplierStep);
+        var mult = Mathf.Min(1f, totalFollowers * multiplierStep);
         
         text.text = "x" + totalFollowers;
         text.fontSize = (int)Mathf.Lerp(StartFontSize, EndFontSize, mult);

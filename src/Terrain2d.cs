@@ -131,7 +131,7 @@ public class Terrain2d : MonoBehaviour
 		myMesh.normals = normals;
 		myMesh.uv = uvs;
 
-		GameObject go = Instantiate(EmptyPrefab, transform) as GameObject;
+		GameObject go = Instantiate(EmptyPrefab, transform);
 		go.tag = "Terrain";
 		MeshFilter filter = go.GetComponent<MeshFilter>();
 		filter.mesh = myMesh;
@@ -190,7 +190,7 @@ public class Terrain2d : MonoBehaviour
 				Vector2 lastTerrainPoint = terrainPoints[numTerrainPointsAvailable - 1];
 				// Odd indices get a high point of height+5 to +9, even indices a low point of
 				// height+1 to +3, making alternating hills and valleys.
-				terrainPoints.Add(new Vector2(lastTerrainPoint.x + tDist, height + (currentTerrainPoint % 2 == 1f ? 5f + UnityEngine.Random.value * 4f : 1f + 2f * UnityEngine.Random.value)));
+				terrainPoints.Add(new Vector2(lastTerrainPoint.x + tDist, height + (currentTerrainPoint % 2 == 1 ? 5f + UnityEngine.Random.value * 4f : 1f + 2f * UnityEngine.Random.value)));
 			}
 		}
 		Vector2 p0 = terrainPoints[currentTerrainPoint - 1];
