@@ -178,7 +178,7 @@ public class Player : MonoBehaviour
 		}
 
 		// check for rotation on x axis
-		float rotation = Mathf.LerpAngle(Rigidbody2d.rotation, Mathf.Atan2(Rigidbody2d.velocity.y, Rigidbody2d.velocity.x) * 180.0f / Mathf.PI, Time.deltaTime * RotationSpeed);
+		float rotation = Mathf.LerpAngle(Rigidbody2d.rotation, Mathf.Atan2(Rigidbody2d.velocity.y, Rigidbody2d.velocity.x) * Mathf.Rad2Deg, Time.deltaTime * RotationSpeed);
 		
 		rotation = Mathf.Clamp(rotation, MinRotation, MaxRotation);
 		Rigidbody2d.MoveRotation(rotation);
