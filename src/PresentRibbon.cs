@@ -13,10 +13,9 @@ public class PresentRibbon : MonoBehaviour
         // Index 0 of the line is the player, and the carried presents follow in order, so the
         // ribbon starts at the player.
         Vector3[] followers = BallFollow.Followers.Positions();
-        Vector3[] player = new Vector3[] { PlayerTransform.position };
 
         Vector3[] all = new Vector3[followers.Length + 1];
-        Array.Copy(player, all, 1);
+        all[0] = PlayerTransform.position;
         Array.Copy(followers, 0, all, 1, followers.Length);
 
         LineRenderer.positionCount = all.Length;

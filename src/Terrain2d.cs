@@ -137,7 +137,7 @@ public class Terrain2d : MonoBehaviour
 		filter.mesh = myMesh;
 		go.SetActive(false);
 
-		TerrainMesh m = new TerrainMesh
+		return new TerrainMesh
 		{
 			Mesh = myMesh,
 			MeshFilter = filter,
@@ -145,8 +145,6 @@ public class Terrain2d : MonoBehaviour
 			GameObject = go,
 			Transform = go.transform
 		};
-
-		return m;
 	}
 
 	/// <summary>
