@@ -332,14 +332,14 @@ public class Game : MonoBehaviour {
 			// A time scale of 0 freezes physics, Time.deltaTime and WaitForSeconds coroutines.
 			Time.timeScale = paused ? 0 : 1;
 
-			toggleMusic();
+			toggleAudio();
 		}
 		get{return paused;}
 	}
 
 	bool musicWasPlaying;
 	bool sfxWasPlaying;
-	void toggleMusic()
+	void toggleAudio()
 	{
 
 		if(Paused)
